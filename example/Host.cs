@@ -293,6 +293,7 @@ public class Host
     foreach (GameObject p in new[] { itsHelpPanel, itsSettingPanel }.Where(p => p.activeInHierarchy))
     {
       o.Append(p.name + ":");
+      if (p == itsHelpPanel) o.Append(" page " + Enumerable.Range(1, 4).FirstOrDefault(i => !p.transform.Find("PageButton" + i).GetComponent<Button>().interactable));
       foreach (GameObject g in p.transform.GetComponentsInChildren<Transform>(false).Select(t => t.gameObject))
       {
         string label = g.transform.Find("Label")?.GetComponent<TextMeshProUGUI>().text;
