@@ -1,5 +1,4 @@
-// The host's part, which Unity and the scene file would do: builds the objects of shared/SCENE.md with their components, fields and
-// listeners (blank art and clips), starts them, runs frames, delivers pointer input and prints the screen as text.
+// Stand-in for Unity's host and scene file: builds the objects of shared/SCENE.md (blank art and clips), starts them, runs frames, delivers pointer input and prints the screen as text.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -200,7 +199,8 @@ public class Host
       GameObject g = Find(w[1]);
       if (g == null) return "no active object " + w[1] + "\n";
       if (what == "click") Click(g);
-      else MoveTo(what == "enter" ? g : g == itsPointer ? null : itsPointer);
+      else if (what == "enter") MoveTo(g);
+      else if (g == itsPointer) MoveTo(null);
     }
     else if (what == "wheel" && w.Length == 2 && float.TryParse(w[1], out float n))
     {
