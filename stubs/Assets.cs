@@ -6,7 +6,7 @@ namespace UnityEngine
 {
   public enum TextureFormat { RGBA32 }
 
-  public enum SpriteMeshType { FullRect, Tight }
+  public enum SpriteMeshType { FullRect }
 
   public class Texture2D : Object
   {
@@ -30,9 +30,6 @@ namespace UnityEngine
 
   public class Sprite : Object
   {
-    public Texture2D texture { get; private set; }
-    public Rect rect { get; private set; }
-
     // cuts the rect out of the texture; a rect that lies outside the texture is refused
     public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border = default)
     {
@@ -40,7 +37,7 @@ namespace UnityEngine
       {
         throw new ArgumentException("Could not create sprite: the rect lies outside the texture");
       }
-      return new Sprite { texture = texture, rect = rect };
+      return new Sprite();
     }
   }
 

@@ -39,7 +39,7 @@ namespace UnityEngine
     }
   }
 
-  public enum CursorMode { Auto, ForceSoftware }
+  public enum CursorMode { Auto }
 
   public static class Cursor
   {
