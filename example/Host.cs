@@ -234,7 +234,11 @@ public class Host
   // what lies over what, for the pointer (shared/SCENE.md)
   bool Open(GameObject g)
   {
-    bool Under(GameObject p) => p.transform.GetComponentsInChildren<Transform>(true).Contains(g.transform);
+    bool Under(GameObject p)
+    {
+      for (Transform t = g.transform; t != null; t = t.parent) if (t.gameObject == p) return true;
+      return false;
+    }
     if (!g.activeInHierarchy || itsFader.enabled) return false;
     if (new[] { itsHelpPanel, itsSettingPanel }.Any(p => p.activeInHierarchy && !Under(p))) return false;
     if (itsClickGuard.activeSelf && (Under(itsGameField) || Under(itsCanvas))) return false;

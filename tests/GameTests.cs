@@ -12,7 +12,7 @@ public class GameTests
   const string CanvasOpen = "buttons: QuitButton HelpButton StartButton SettingButton AudioButton WinSizeButton\n";
 
   // a new run with these prefs only, kept in memory
-  static Host Start(params (string, int)[] prefs)
+  internal static Host Start(params (string, int)[] prefs)
   {
     PlayerPrefs.DeleteAll();
     foreach ((string key, int value) in prefs) PlayerPrefs.SetInt(key, value);
@@ -21,7 +21,7 @@ public class GameTests
 
   static IEnumerable<(int x, int y)> Cells => from y in Enumerable.Range(0, 7) from x in Enumerable.Range(0, 7) select (x, y);
 
-  static string Board(Host h) => string.Join(",", Cells.Select(c => h.Cell(c.x, c.y)));
+  internal static string Board(Host h) => string.Join(",", Cells.Select(c => h.Cell(c.x, c.y)));
 
   static int Pieces(Host h) => Cells.Count(c => h.Cell(c.x, c.y) >= 0);
 

@@ -1,19 +1,11 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static GameTests;
 
 // The rules that the jobs rest on: the undo history's limits, the merge rule, the volume curve and the prefs that are out of range.
 public class RuleTests
 {
-  static Host Start(params (string, int)[] prefs)
-  {
-    PlayerPrefs.DeleteAll();
-    foreach ((string key, int value) in prefs) PlayerPrefs.SetInt(key, value);
-    return new Host(null, 7);
-  }
-
-  static string Board(Host h) => string.Join(",", from y in Enumerable.Range(0, 7) from x in Enumerable.Range(0, 7) select h.Cell(x, y));
-
   [Fact]
   public void UndoStackKeepsToItsEnds()
   {
