@@ -1,4 +1,4 @@
-// Stand-in for Unity's host and scene file: builds the objects of shared/SCENE.md (blank art and clips), starts them, runs frames, delivers pointer input and prints the screen as text.
+// Stand-in for Unity's host and scene file: builds the objects the scene would hold (blank art and clips), starts them, runs frames, delivers pointer input and prints the screen as text.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -231,7 +231,7 @@ public class Host
     return Show();
   }
 
-  // what lies over what, for the pointer (shared/SCENE.md)
+  // whether the pointer reaches g: the fader, an open panel or the click guard may lie over it
   bool Open(GameObject g)
   {
     bool Under(GameObject p)

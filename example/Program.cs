@@ -2,7 +2,7 @@
 using System;
 using System.IO;
 
-string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TrianglePuzzle", "prefs.txt");
+string prefs = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "TrianglePuzzle", "prefs.txt");
 Host host = new Host(prefs, Environment.TickCount);
 Console.WriteLine(Host.Usage);
 Console.Write(host.Show());
