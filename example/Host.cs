@@ -180,7 +180,7 @@ public class Host
     itsBlinked = itsTestPlayed = false;
     for (int i = 0; i < 100 && !Quit; i++)
     {
-      Engine.Frame();
+      Frame();
       itsBlinked |= itsDeadend.enabled;
       itsTestPlayed |= itsTestAudio.isPlaying;
     }
@@ -205,7 +205,7 @@ public class Host
     else if (what == "wheel" && w.Length == 2 && float.TryParse(w[1], out float n))
     {
       Input.mouseScrollDelta = new Vector2(0f, n);
-      Engine.Frame();
+      Frame();
       Input.mouseScrollDelta = default;
     }
     else if (what == "slide" && w.Length == 2 && float.TryParse(w[1], out float v))
@@ -215,7 +215,7 @@ public class Host
       {
         Input.heldButtons[0] = true;
         itsSlider.value = v;
-        Engine.Frame();
+        Frame();
         Input.heldButtons[0] = false;
       }
     }
@@ -257,11 +257,23 @@ public class Host
       itsPointer = g;
       itsEntered = false;
     }
-    if (g != null && !itsEntered && Open(g))
-    {
-      itsEntered = true;
-      Send<IPointerEnterHandler>(g, (h, d) => h.OnPointerEnter(d));
-    }
+    Hover();
+  }
+
+  // the pointer leaves the object that it rests on when something comes over it, and enters it again when that is gone
+  void Hover()
+  {
+    if (itsPointer == null || itsEntered == Open(itsPointer)) return;
+    itsEntered = !itsEntered;
+    if (itsEntered) Send<IPointerEnterHandler>(itsPointer, (h, d) => h.OnPointerEnter(d));
+    else Send<IPointerExitHandler>(itsPointer, (h, d) => h.OnPointerExit(d));
+  }
+
+  // one frame, after which the event system looks again at what the pointer rests on
+  void Frame()
+  {
+    Engine.Frame();
+    Hover();
   }
 
   void Click(GameObject g)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -75,6 +76,13 @@ public class GameTests
     string screen = Play(h, " clear");
     Assert.Contains("sounds: cell clear\n", screen);
     Assert.Equal(0, Pieces(h));
+    // the last merge again, and the wheel at once: the board is locked until it has been cleared
+    h.Do("click UndoButton");
+    string last = Merges(h).Single().name;
+    h.Do("enter " + last);
+    ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(h.Find(last), new PointerEventData(), (x, d) => x.OnPointerClick(d));
+    Assert.Contains("sounds: cell clear\n", h.Do("wheel -1"));
+    Assert.Equal(0, Pieces(h));
   }
 
   [Fact]
@@ -96,7 +104,8 @@ public class GameTests
     string first = Board(h);
     h.Do("click " + Merges(h)[0].name);
     string second = Board(h);
-    h.Do("click " + Merges(h)[0].name);
+    string border = Merges(h)[0].name;
+    h.Do("click " + border);
     string third = Board(h);
 
     Assert.Contains("StartButton UndoButton UndoAllButton RedoButton RedoAllButton", h.Do("click UndoButton"));
@@ -110,6 +119,11 @@ public class GameTests
     Assert.Contains("sounds: undo\n", h.Do("wheel -1"));
     Assert.Equal(second, Board(h));
     Assert.Contains("sounds: redo\n", h.Do("wheel 1"));
+    Assert.Equal(third, Board(h));
+    // the pointer resting on the border of that merge: after the wheel's undo, it merges again without moving
+    h.Do("enter " + border);
+    h.Do("wheel -1");
+    Assert.Contains("sounds: cell\n", h.Do("click " + border));
     Assert.Equal(third, Board(h));
   }
 

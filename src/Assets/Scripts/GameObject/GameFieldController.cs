@@ -265,6 +265,9 @@ public class GameFieldController : MonoBehaviour {
 	}
 
 	private void MouseWheel(float theValue) {
+		if (itsClickGuard.activeSelf) {
+			return;
+		}
 		(bool theTop, bool theEnd) = itsUndoStack.GetTopEnd();
 		if (0.0f < theValue) {
 			if (!theEnd) {
