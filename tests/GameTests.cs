@@ -170,7 +170,16 @@ public class GameTests
     string screen = h.Do("slide 500");
     Assert.Contains("AudioVolumeText'50' AudioVolumeSlider=500", screen);
     Assert.Contains("master volume 0.090\nsounds: test(stopped)\n", screen);
-    Assert.Contains("master volume 0.090\n", new Host(null, 8).Show());
+    // moved without the mouse button held, then again in the moment after the volume has caught up: both moves are set, the last kept
+    Slider slider = h.Find("AudioVolumeSlider").GetComponent<Slider>();
+    slider.value = 200f;
+    for (int i = 0; i < 6; i++) Engine.Frame();
+    Assert.Equal(200, h.Find("Setting").GetComponent<AudioVolumeManager>().RefVolumePosition());
+    slider.value = 300f;
+    for (int i = 0; i < 100; i++) Engine.Frame();
+    Assert.Equal(300, h.Find("Setting").GetComponent<AudioVolumeManager>().RefVolumePosition());
+    Assert.Equal(300, PlayerPrefs.GetInt("UserPrefs_AudioVolume", 0));
+    Assert.Contains("master volume 0.030\n", new Host(null, 8).Show());
   }
 
   [Fact]

@@ -107,6 +107,9 @@ public class AudioVolumeSettingSd : MonoBehaviour
     {
         if (isOperationAvail)
         {
+            // 目標音量のセット
+            itsTargetPosition = theValue;
+
             if (!isAudioTestOn)
             {
                 itsLoopAudio.PlayAudio(0.25f);
@@ -114,8 +117,6 @@ public class AudioVolumeSettingSd : MonoBehaviour
                 StartCoroutine("AudioTestSequence");
             }
 
-            // 目標音量のセット
-            itsTargetPosition = theValue;
             itsAudioVolumeDisplayTMP.text = Mathf.RoundToInt(theValue / 10f).ToString();
         }
     }
@@ -153,6 +154,12 @@ public class AudioVolumeSettingSd : MonoBehaviour
         }
 
         yield return new WaitForSeconds(0.1f);
+
+        if (itsTargetPosition != itsCurrentPosition)
+        {
+            StartCoroutine("AudioTestSequence");
+            yield break;
+        }
 
         itsAudioVolumeManager.SavePrefs();
         isAudioTestOn = false;
