@@ -172,12 +172,13 @@ public class GameTests
     Assert.Contains("master volume 0.090\nsounds: test(stopped)\n", screen);
     // moved without the mouse button held, then again in the moment after the volume has caught up: both moves are set, the last kept
     Slider slider = h.Find("AudioVolumeSlider").GetComponent<Slider>();
+    AudioVolumeManager volume = h.Find("Setting").GetComponent<AudioVolumeManager>();
     slider.value = 200f;
     for (int i = 0; i < 6; i++) Engine.Frame();
-    Assert.Equal(200, h.Find("Setting").GetComponent<AudioVolumeManager>().RefVolumePosition());
+    Assert.Equal(200, volume.RefVolumePosition());
     slider.value = 300f;
     for (int i = 0; i < 100; i++) Engine.Frame();
-    Assert.Equal(300, h.Find("Setting").GetComponent<AudioVolumeManager>().RefVolumePosition());
+    Assert.Equal(300, volume.RefVolumePosition());
     Assert.Equal(300, PlayerPrefs.GetInt("UserPrefs_AudioVolume", 0));
     Assert.Contains("master volume 0.030\n", new Host(null, 8).Show());
   }
