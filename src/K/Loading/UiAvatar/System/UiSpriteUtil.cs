@@ -8,12 +8,12 @@ public class UiSpriteUtil
   public static void SetupButtonS(Transform theButton,Sprite[] theSprites,int theOffset=0)
   {
     theButton.GetComponent<Image>().sprite=theSprites[theOffset];
-    SpriteState ss=new SpriteState();
-    ss.selectedSprite=theSprites[theOffset];
-    ss.highlightedSprite=theSprites[theOffset+1];
-    ss.pressedSprite=theSprites[theOffset+2];
-    ss.disabledSprite=theSprites[theOffset+3];
-    theButton.GetComponent<Button>().spriteState=ss;
+    SpriteState theState=new SpriteState();
+    theState.selectedSprite=theSprites[theOffset];
+    theState.highlightedSprite=theSprites[theOffset+1];
+    theState.pressedSprite=theSprites[theOffset+2];
+    theState.disabledSprite=theSprites[theOffset+3];
+    theButton.GetComponent<Button>().spriteState=theState;
   }
 
   //スライダー
@@ -26,17 +26,17 @@ public class UiSpriteUtil
   ///トグルグループ
   public static void SetupTogglesT(Transform theGroup,Sprite[] theSprites)
   {
-    Toggle[] x=theGroup.GetComponentsInChildren<Toggle>(true);
-    foreach(Toggle ix in x)
+    Toggle[] theToggles=theGroup.GetComponentsInChildren<Toggle>(true);
+    foreach(Toggle theToggle in theToggles)
     {
-      SetupToggleT(ix.transform,theSprites);
+      SetupToggleT(theToggle.transform,theSprites);
     }
   }
   ///トグル
   public static void SetupToggleT(Transform theToggle,Sprite[] theSprites)
   {
-    Transform x=theToggle.Find("Background");
-    x.GetComponent<Image>().sprite=theSprites[0];//チェックスプライト
-    x.Find("Checkmark").GetComponent<Image>().sprite=theSprites[1];//チェックマークスプライト
+    Transform theBackground=theToggle.Find("Background");
+    theBackground.GetComponent<Image>().sprite=theSprites[0];//チェックスプライト
+    theBackground.Find("Checkmark").GetComponent<Image>().sprite=theSprites[1];//チェックマークスプライト
   }
 }
