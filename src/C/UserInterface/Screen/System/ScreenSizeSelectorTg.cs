@@ -20,7 +20,7 @@ public class ScreenSizeSelectorTg:MonoBehaviour
   private bool isFullScreen;
   private void Awake()
   {
-    char[] d = new char[] {'×','x'};
+    char[] theSeparators = new char[] {'×','x'};
     itsEntryCount=itsWindowSizeToggle.Length;
     itsToggleSwitcher=new UiToggleSwitcher[itsEntryCount];
     itsToggleStatus=new bool[itsEntryCount];
@@ -32,26 +32,26 @@ public class ScreenSizeSelectorTg:MonoBehaviour
     itsWindowSizeTable=new Vector2Int[itsEntryCount-2];
     for(int i=0;i<itsEntryCount-2;i++)
     {
-      Transform itsLabel=itsWindowSizeToggle[i].transform.Find("Label");
-      Text t=itsLabel.GetComponent<Text>();
-      string[] s;
-      if(t)
+      Transform theLabel=itsWindowSizeToggle[i].transform.Find("Label");
+      Text theText=theLabel.GetComponent<Text>();
+      string[] theParts;
+      if(theText)
       {
-        s=t.text.Split(d);
+        theParts=theText.text.Split(theSeparators);
       }
       else
       {
-        s=itsLabel.GetComponent<TextMeshProUGUI>().text.Split(d);
+        theParts=theLabel.GetComponent<TextMeshProUGUI>().text.Split(theSeparators);
       }
-      int x=int.Parse(s[0]);
-      int y=int.Parse(s[1]);
+      int x=int.Parse(theParts[0]);
+      int y=int.Parse(theParts[1]);
       itsWindowSizeTable[i]=new Vector2Int(x,y);
     }
-    Transform itsUnknownLabel=itsWindowSizeToggle[itsEntryCount-1].transform.Find("Label");
-    itsUnknownText=itsUnknownLabel.GetComponent<Text>();
+    Transform theUnknownLabel=itsWindowSizeToggle[itsEntryCount-1].transform.Find("Label");
+    itsUnknownText=theUnknownLabel.GetComponent<Text>();
     if(!itsUnknownText)
     {
-      itsUnknownTextTMP=itsUnknownLabel.GetComponent<TextMeshProUGUI>();
+      itsUnknownTextTMP=theUnknownLabel.GetComponent<TextMeshProUGUI>();
     }
     itsWindowSizeToggle[itsEntryCount-1].gameObject.SetActive(false);
     SetStatus(itsEntryCount-1,true);
@@ -64,11 +64,11 @@ public class ScreenSizeSelectorTg:MonoBehaviour
     SetOperationAvail(isSelfAvail);
     while(true)
     {
-      int x=ScreenManager.RefCheckCount();
-      if(theCheckCount<x)
+      int theCount=ScreenManager.RefCheckCount();
+      if(theCheckCount<theCount)
       {
         SetToggles();
-        theCheckCount=x;
+        theCheckCount=theCount;
       }
       else if(isFullScreen!=ScreenManager.RefFullScreen())
       {
@@ -98,24 +98,24 @@ public class ScreenSizeSelectorTg:MonoBehaviour
   {
     Vector2Int theWindowSize=ScreenManager.GetCurrentSize();
     isFullScreen=ScreenManager.RefFullScreen();
-    int x;
+    int theEntry;
     if(isFullScreen)
     {
-      x=itsEntryCount-2;
+      theEntry=itsEntryCount-2;
     }
     else
     {
-      x=itsEntryCount-1;
+      theEntry=itsEntryCount-1;
       for(int i=0;i<itsEntryCount-2;i++)
       {
         if(itsWindowSizeTable[i]==theWindowSize)
         {
-          x=i;
+          theEntry=i;
           break;
         }
       }
     }
-    itsCurrentEntry=x;
+    itsCurrentEntry=theEntry;
     for(int i=0;i<itsEntryCount-1;i++)
     {
       itsToggleStatus[i]=(i==itsCurrentEntry);
