@@ -62,8 +62,8 @@ public class UndoStack<T>
   ///先頭と終端の判断用変数。true==先頭or終端
   public System.ValueTuple<bool,bool> GetTopEnd()
   {
-    bool itsIsTop=(itsCurrentPoint==0);
-    bool itsIsEnd=(itsCurrentPoint==itsEndPoint);
-    return (itsIsTop,itsIsEnd);
+    bool theIsTop=(itsCurrentPoint==0);
+    bool theIsEnd=(itsCurrentPoint==itsEndPoint);
+    return (theIsTop,theIsEnd);
   }
 }
