@@ -105,7 +105,7 @@ public class HelpManager : MonoBehaviour
         Texture2D base_texture;
 
         Vector2 pivot = new Vector2(0.5f, 0.5f);
-        float main_image_i_u = 100f;
+        float main_image_ppu = 100f;
         SpriteMeshType main_image_mesh = SpriteMeshType.FullRect;
 
         itsHelpContents = new Sprite[4];
@@ -126,7 +126,7 @@ public class HelpManager : MonoBehaviour
                     texture: base_texture,
                     rect: crop_rect,
                     pivot: pivot,
-                    pixelsPerUnit: main_image_i_u,
+                    pixelsPerUnit: main_image_ppu,
                     extrude: 0,
                     meshType: main_image_mesh);
             }
@@ -143,7 +143,7 @@ public class HelpManager : MonoBehaviour
                 texture: base_texture,
                 rect: crop_rect,
                 pivot: pivot,
-                pixelsPerUnit: main_image_i_u,
+                pixelsPerUnit: main_image_ppu,
                 extrude: 0,
                 meshType: main_image_mesh);
 
@@ -153,7 +153,7 @@ public class HelpManager : MonoBehaviour
                 texture: base_texture,
                 rect: crop_rect,
                 pivot: pivot,
-                pixelsPerUnit: main_image_i_u,
+                pixelsPerUnit: main_image_ppu,
                 extrude: 0,
                 meshType: main_image_mesh);
         crop_rect = new Rect(132, 2, 120, 60);
@@ -162,7 +162,7 @@ public class HelpManager : MonoBehaviour
                 texture: base_texture,
                 rect: crop_rect,
                 pivot: pivot,
-                pixelsPerUnit: main_image_i_u,
+                pixelsPerUnit: main_image_ppu,
                 extrude: 0,
                 meshType: main_image_mesh);
         crop_rect = new Rect(260, 2, 120, 60);
@@ -171,7 +171,7 @@ public class HelpManager : MonoBehaviour
                 texture: base_texture,
                 rect: crop_rect,
                 pivot: pivot,
-                pixelsPerUnit: main_image_i_u,
+                pixelsPerUnit: main_image_ppu,
                 extrude: 0,
                 meshType: main_image_mesh);
         crop_rect = new Rect(388, 2, 120, 60);
@@ -180,7 +180,7 @@ public class HelpManager : MonoBehaviour
                 texture: base_texture,
                 rect: crop_rect,
                 pivot: pivot,
-                pixelsPerUnit: main_image_i_u,
+                pixelsPerUnit: main_image_ppu,
                 extrude: 0,
                 meshType: main_image_mesh);
     }
