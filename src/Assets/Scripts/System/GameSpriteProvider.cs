@@ -160,11 +160,11 @@ public class GameSpriteProvider : MonoBehaviour
         crop.height = 28;
         crop.y = 42;
 
-        for (int i2 = 0; i2 < 5; i2++)
+        for (i = 0; i < 5; i++)
         {
-            crop.x = 34 + i2 * 32;
+            crop.x = 34 + i * 32;
 
-            itsTabFrameSprites[i2] = Sprite.Create(
+            itsTabFrameSprites[i] = Sprite.Create(
                 texture: itsBaseTexture,
                 rect: crop,
                 pivot: pivot,
