@@ -18,7 +18,7 @@ public class GameMasterController : MonoBehaviour {
 	private IEnumerator OpeningSequence() {
 		yield return null;
 		itsGameField.OpenField();
-		yield return new UnityEngine.WaitForSeconds(0.1f);
+		yield return new WaitForSeconds(0.1f);
 		itsQuitButton.SetInteractable(true);
 		itsHelpButton.SetInteractable(true);
 		itsSettingButton.SetInteractable(true);
