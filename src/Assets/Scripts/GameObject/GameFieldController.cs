@@ -288,10 +288,9 @@ public class GameFieldController : MonoBehaviour {
 		itsRedoAllButton.SetInteractable(!theEnd);
 	}
 	private (int, int, int, int, int, int, int) MakeSaveData() {
-		int theIndex;
 		int MakeSaveDataLine(int theOffset) {
 			int theRet = 0;
-			for (theIndex = 0; theIndex < 7; theIndex++) {
+			for (int theIndex = 0; theIndex < 7; theIndex++) {
 				theRet *= 10;
 				theRet += itsGameCell[theOffset + theIndex].RefStatus() + 1;
 			}
@@ -308,10 +307,9 @@ public class GameFieldController : MonoBehaviour {
 		);
 	}
 	private void RestoreSaveData((int, int, int, int, int, int, int) theData) {
-		int theIndex;
 		void RestoreSaveDataLine(int theLineData, int theOffset) {
 			int theLine = theLineData;
-			for (theIndex = 0; theIndex < 7; theIndex++) {
+			for (int theIndex = 0; theIndex < 7; theIndex++) {
 				itsGameCell[theOffset + (6 - theIndex)].SetStatus((theLine % 10) - 1);
 				theLine /= 10;
 			}
